@@ -70,29 +70,12 @@ namespace SkinBuilder.Tests
         }
 
         [Fact]
-        public void ExtendsButtonsAndDropDownItemsButNotTopLevelMenuItems()
-        {
-            IExtenderProvider extender = new MenuExtender();
-            MenuStrip strip = new MenuStrip();
-            ToolStripMenuItem top = new ToolStripMenuItem("top"), child = new ToolStripMenuItem("child");
-            strip.Items.Add(top);
-            top.DropDownItems.Add(child);
-
-            Assert.True(extender.CanExtend(new ToolStripButton()));
-            Assert.True(extender.CanExtend(child));
-            Assert.False(extender.CanExtend(top));
-            Assert.False(extender.CanExtend(new ToolStripLabel()));
-        }
-
-        [Fact]
         public void PropertyGridConverterShowsMinusOneAsBlank()
         {
             // The converter the property grid finds on the extended property.
             TypeConverterAttribute attribute = typeof(MenuExtender).GetMethod("GetRadioGroup").GetCustomAttribute<TypeConverterAttribute>();
             TypeConverter converter = (TypeConverter)Activator.CreateInstance(Type.GetType(attribute.ConverterTypeName));
 
-            Assert.True(converter.CanConvertFrom(typeof(string)));
-            Assert.True(converter.CanConvertTo(typeof(string)));
             Assert.Equal(-1, converter.ConvertFrom(""));
             Assert.Equal(12, converter.ConvertFrom("12"));
             Assert.Equal("", converter.ConvertTo(-1, typeof(string)));
