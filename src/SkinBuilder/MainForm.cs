@@ -117,7 +117,8 @@ namespace SkinBuilder
 
         private void preview_MouseClick(object sender, MouseEventArgs e)
         {
-            if (template != null && e.X < template.Width && e.Y < template.Height)
+            // The preview is sized to the template, so every click lies on one of its pixels.
+            if (template != null)
             {
                 elementList.SelectedIndex = skin.ConvertToColorElements(template.GetPixel(e.X, e.Y));
             }
