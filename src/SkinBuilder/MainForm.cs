@@ -161,7 +161,14 @@ namespace SkinBuilder
                 saveAs_Click(sender, e);
                 return;
             }
-            skin.Save();
+            try
+            {
+                skin.Save();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "SkinBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             UpdateView();
         }
 
@@ -169,7 +176,14 @@ namespace SkinBuilder
         {
             if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
-                skin.Save(saveFileDialog.FileName);
+                try
+                {
+                    skin.Save(saveFileDialog.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, "SkinBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 UpdateView();
             }
         }

@@ -69,10 +69,6 @@ namespace SkinBuilder
 
 		public bool Save()
 		{
-			// Saving marks the scheme clean, because IsDirty only checks whether the undo stack
-			// has entries.
-			undoStack.Clear();
-			redoStack.Clear();
 			using(StreamWriter writer = new StreamWriter(filename))
 			{
 				writer.WriteLine("// TAP Skin Definitions");
@@ -82,13 +78,27 @@ namespace SkinBuilder
 					writer.WriteLine("{0}={1},{2},{3}",
 								elementName[i], color[i].R, color[i].G, color[i].B);
 			}
+			// Saving marks the scheme clean, because IsDirty only checks whether the undo stack
+			// has entries.
+			undoStack.Clear();
+			redoStack.Clear();
 			return true;
 		}
 
 		public bool Save(string filename)
 		{
+			string previous = this.filename;
 			this.filename = filename;
-			return Save();
+			try
+			{
+				return Save();
+			}
+			catch(Exception)
+			{
+				// The save failed, so the scheme keeps its old name.
+				this.filename = previous;
+				throw;
+			}
 		}
 
 		public bool Revert()
@@ -350,9 +360,9 @@ namespace SkinBuilder
 					item.color = color[i];
 					colors.Add(item);
 				// Each component wraps at 256, e.g. hue 250 plus 10 gives 4.
-				color[i] = new ColorHandler.HSV(Math.Abs((hsv.Hue + deltaH) %256),
-												Math.Abs((hsv.Saturation + deltaS)%256), 
-												Math.Abs((hsv.value+ deltaV) %256)).ToColor();
+				color[i] = new ColorHandler.HSV(((hsv.Hue + deltaH) %256 + 256) %256,
+												((hsv.Saturation + deltaS)%256 + 256) %256, 
+												((hsv.value+ deltaV) %256 + 256) %256).ToColor();
 				}
 			}
 			// Pushed even when no element changed, which still counts as an edit.

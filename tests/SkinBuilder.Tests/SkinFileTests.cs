@@ -73,6 +73,11 @@ namespace SkinBuilder.Tests
             skin.SetColor(2, Color.FromArgb(4, 5, 6));
             skin.Undo();
 
+            // Nothing is written into a missing folder, so the history and the name stay.
+            Assert.ThrowsAny<IOException>(() => skin.Save(Path.Combine(folder, "missing", "Day.mcf")));
+            Assert.True(skin.IsDirty && skin.CanRedo());
+            Assert.Equal("Untitled", skin.FileTitle);
+
             skin.Save(path);
 
             Assert.Equal(new[] { "// TAP Skin Definitions", "// " + tap, "Background=16,24,64",
@@ -150,6 +155,11 @@ namespace SkinBuilder.Tests
             Assert.True(skin.Undo());
             Assert.Equal(Color.FromArgb(16, 24, 64), skin.GetColor(0));
             Assert.False(skin.CanUndo());
+
+            // Brightness 64 minus 100 wraps to 220.
+            skin.AdjustHSV(0, 0, -100);
+            shifted = skin.GetColor(0);
+            Assert.Equal(220, Math.Max(shifted.R, Math.Max(shifted.G, shifted.B)));
         }
 
         [Fact]
