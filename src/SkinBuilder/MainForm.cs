@@ -161,31 +161,29 @@ namespace SkinBuilder
                 saveAs_Click(sender, e);
                 return;
             }
-            try
-            {
-                skin.Save();
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(this, ex.Message, "SkinBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-            UpdateView();
+            SaveTo(skin.FileName);
         }
 
         private void saveAs_Click(object sender, EventArgs e)
         {
             if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
-                try
-                {
-                    skin.Save(saveFileDialog.FileName);
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(this, ex.Message, "SkinBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-                UpdateView();
+                SaveTo(saveFileDialog.FileName);
             }
+        }
+
+        // A failed save is reported and leaves the scheme as it was.
+        private void SaveTo(string fileName)
+        {
+            try
+            {
+                skin.Save(fileName);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "SkinBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            UpdateView();
         }
 
         private void revert_Click(object sender, EventArgs e)
