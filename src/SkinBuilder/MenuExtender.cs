@@ -157,7 +157,7 @@ namespace SkinBuilder
             {
                 foreach (KeyValuePair<ToolStripItem, int> i in groups)
                 {
-                    if (i.Value.Equals((Int32)groups[currentItem]))
+                    if (i.Value.Equals(groups[currentItem]))
                     {
                         if (i.Key is ToolStripButton)
                         {
@@ -177,7 +177,7 @@ namespace SkinBuilder
             {
                 foreach (KeyValuePair<ToolStripItem, int> i in commandIDs)
                 {
-                    if (i.Value.Equals((Int32)commandIDs[currentItem]))
+                    if (i.Value.Equals(commandIDs[currentItem]))
                     {
                         if (i.Key is ToolStripButton)
                         {
@@ -256,7 +256,7 @@ namespace SkinBuilder
                     // An empty entry in the property grid maps to -1, meaning no group.
                     if (value.Equals(string.Empty) || value.ToString() == "")
                     {
-                        return (Int32)(-1);
+                        return -1;
                     }
                     else
                     {
