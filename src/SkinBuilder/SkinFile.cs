@@ -333,9 +333,9 @@ namespace SkinBuilder
 
 			int index = 0;
 
-			foreach(Color tmp in elementTemplateColor)
+			foreach(Color templateColor in elementTemplateColor)
 			{
-                if (c.R == tmp.R && c.G == tmp.G && c.B == tmp.B)
+                if (c.R == templateColor.R && c.G == templateColor.G && c.B == templateColor.B)
 					return index;
 				index++;
 			}
